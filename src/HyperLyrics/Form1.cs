@@ -97,6 +97,7 @@ namespace HyperLyrics
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
+            Directory.CreateDirectory(pathDataStorage + @"Lyrics Unicode\");
             LoadFiltersFromXML_Click(this,EventArgs.Empty);
             FindMediaPlayer();
             startSystemTime = DateTime.Now;

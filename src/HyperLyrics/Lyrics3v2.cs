@@ -186,11 +186,10 @@ namespace HyperLyrics
         public void CreateFromTextAndKas(string[] lyricsLines, string kasData)
         {
 
-            // make sure the data is split up correctly
+            // The .kas data is <title>;<timestamped_lyrics>;<style>, so field 1 holds the time codes.
             string[] kasLines = kasData.Split(new char[] { ';' });
             
-            // initialize the first line
-            int numLinesKAS = kasLines[0].Length/4;
+            int numLinesKAS = kasLines[1].Length/4;
             int numTimestampsRead = 0;
             KASNode[] nodes = new KASNode[numLinesKAS];
 
@@ -205,10 +204,10 @@ namespace HyperLyrics
 
             // Each 4-character group holds two time characters and two start-letter characters; a
             // trailing group shorter than 4 is ignored.
-            while ((parse + 4) <= kasLines[0].Length)
+            while ((parse + 4) <= kasLines[1].Length)
             {
-                string q0 = kasLines[0].Substring(parse, 2);
-                string timeStamp = kasLines[0].Substring(parse + 2, 2);
+                string q0 = kasLines[1].Substring(parse, 2);
+                string timeStamp = kasLines[1].Substring(parse + 2, 2);
                 int someValue1 = q0[0] - 64;
                 int someValue2 = q0[1] - 64;
                 // Each time character stores a 6-bit value offset by 64 ('@' is 0), so the pair

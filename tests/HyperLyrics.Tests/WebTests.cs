@@ -1,0 +1,109 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Windows.Forms;
+using Xunit;
+
+namespace HyperLyrics.Tests
+{
+	public class WebTests : IClassFixture<WebTests.Server>
+	{
+		public sealed class Server : IDisposable
+		{
+			readonly WebStandIn web = new WebStandIn();
+			public void Dispose() { web.Dispose(); }
+		}
+
+		const string FirstHit = "http://www.lyricsplace.example/lyrics/some-artist/some-song.html";
+
+		static void AddFilter(Form1 form, string host, string start, string stop)
+		{
+			SimpleFilterEntry filter = new SimpleFilterEntry();
+			filter.domainName = host;
+			filter.startString = start;
+			filter.stopString = stop;
+			ArrayList filters = TestSupport.Get<ArrayList>(form, "lyricsSimpleFilterList");
+			filters.Add(filter);
+			filters.Sort(new Form1.mySimpleFilterEntryDNSComparer());
+		}
+
+		[Fact]
+		public void SearchAndNextResult_CollectTheHitsAndFilterTheFirstPageByItsHost()
+		{
+			using (Form1 form = TestSupport.FormWithTitle("Another Band - Third Song"))
+			{
+				AddFilter(form, "www.lyricsplace.example", "<div class=\"lyricbox\">", "</div>");
+				TestSupport.Get<TextBox>(form, "LyricsTitleText").Text = "Some Artist - Some Song";
+				TestSupport.Click(form, "searchForLyrics_Click");
+
+				ArrayList hits = TestSupport.Get<ArrayList>(form, "urlList");
+				Assert.Equal(new object[] { FirstHit,
+					"http://songbook.example/songs/some-artist_some-song.htm",
+					"http://songbook.example/songs/some-artist_other-song.htm" }, hits.ToArray());
+
+				form.GoToNextHit_Click(form, EventArgs.Empty);
+				string text = TestSupport.Get<TextBox>(form, "lyricsTextBox").Text;
+				Assert.StartsWith("Morning light upon the hill" + Environment.NewLine + "Every window", text);
+				Assert.DoesNotContain("Home", text);
+			}
+		}
+
+		[Fact]
+		public void WebSearch_AsksTheNextTenOnEachFurtherSearch()
+		{
+			using (Form1 form = TestSupport.FormWithTitle(""))
+			{
+				TestSupport.Get<TextBox>(form, "LyricsTitleText").Text = "Some Artist";
+				TestSupport.Call(form, "WebSearchForLyrics");
+				TestSupport.Call(form, "WebSearchForLyrics");
+				Assert.Equal(20, TestSupport.Get<int>(form, "searchEngineStartIndex"));
+				Assert.Equal(3, TestSupport.Get<ArrayList>(form, "urlList").Count);
+			}
+		}
+
+		[Fact]
+		public void KaraokeFetch_SavesTheKasFilesAndTimesTheLyrics()
+		{
+			using (Form1 form = TestSupport.FormWithTitle("Some Artist - Some Song"))
+			{
+				string folder = Path.Combine(Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"), "HyperLyrics", "Lyrics Unicode");
+				TextBox box = TestSupport.Get<TextBox>(form, "lyricsTextBox");
+				box.Text = "Some Song lyrics\nMorning light upon the hill\nEvery window standing still\nWalk with me along the shore";
+				TestSupport.Call(form, "LoadTimeStamps");
+
+				Assert.True(File.Exists(Path.Combine(folder, "Some Artist - Some Song.kas")));
+				Assert.True(File.Exists(Path.Combine(folder, "Some Artist - Other Song.kas")));
+				Assert.True(File.Exists(Path.Combine(folder, "Some Artist - Some Song.lrc")));
+				Assert.StartsWith("[0:00.0] Some Song lyrics\n[0:12.0] Morning light upon the hill\n[0:16.4] Every window", box.Text.Replace("\r", ""));
+			}
+		}
+
+		[Fact]
+		public void KaraokeFetch_WithoutDataForTheSong_LeavesTheLyricsUntimed()
+		{
+			using (Form1 form = TestSupport.FormWithTitle("Another Band - Third Song"))
+			{
+				TextBox box = TestSupport.Get<TextBox>(form, "lyricsTextBox");
+				box.Text = "Paper boats on silver streams";
+				TestSupport.Call(form, "LoadTimeStamps");
+				Assert.Equal("Paper boats on silver streams", box.Text);
+			}
+		}
+
+		[Fact]
+		public void FilterEditor_PreviewFollowsStartAndStopTexts()
+		{
+			using (FilterEditorForm editor = new FilterEditorForm())
+			{
+				editor.htmlSrc = "<html><body>Menu<pre>Line one<br>Line two</pre>Footer</body></html>";
+				TestSupport.Get<TextBox>(editor, "textboxStartText").Text = "<pre>";
+				TextBox preview = TestSupport.Get<TextBox>(editor, "textOutputView");
+				Assert.Equal("Line one" + Environment.NewLine + "Line twoFooter", preview.Text);
+
+				TestSupport.Get<TextBox>(editor, "textboxStopText").Text = "</pre>";
+				Assert.Equal("Line one" + Environment.NewLine + "Line two", preview.Text);
+				Assert.Equal("</pre>", editor.Filter.stopString);
+			}
+		}
+	}
+}
