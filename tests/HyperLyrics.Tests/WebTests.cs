@@ -30,6 +30,7 @@ namespace HyperLyrics.Tests
 		[Fact]
 		public void SearchAndNextResult_CollectTheHitsAndFilterTheFirstPageByItsHost()
 		{
+			// The lyrics are saved under the playing title, which has no karaoke data, so they stay untimed.
 			using (Form1 form = TestSupport.FormWithTitle("Another Band - Third Song"))
 			{
 				AddFilter(form, "www.lyricsplace.example", "<div class=\"lyricbox\">", "</div>");
