@@ -12,7 +12,7 @@ namespace HyperLyrics.Tests
 
 		static string Folder
 		{
-			get { return Path.Combine(Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"), "HyperLyrics", "Lyrics Unicode"); }
+			get { return TestSupport.LyricsFolder; }
 		}
 
 		static string Plain(TextBox box)

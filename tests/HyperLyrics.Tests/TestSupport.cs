@@ -70,7 +70,13 @@ namespace HyperLyrics.Tests
 			string home = Path.Combine(Path.GetTempPath(), "hyperlyrics-test-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(home);
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
-			return Path.Combine(home, "HyperLyrics", "Lyrics Unicode");
+			return LyricsFolder;
+		}
+
+		/// <summary>The program's lyrics folder in the current profile.</summary>
+		public static string LyricsFolder
+		{
+			get { return Path.Combine(Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"), "HyperLyrics", "Lyrics Unicode"); }
 		}
 
 		/// <summary>A Form1 on a new profile with its player timers stopped, so a test sets the title.</summary>

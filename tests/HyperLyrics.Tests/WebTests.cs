@@ -67,7 +67,7 @@ namespace HyperLyrics.Tests
 		{
 			using (Form1 form = TestSupport.FormWithTitle("Some Artist - Some Song"))
 			{
-				string folder = Path.Combine(Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"), "HyperLyrics", "Lyrics Unicode");
+				string folder = TestSupport.LyricsFolder;
 				TextBox box = TestSupport.Get<TextBox>(form, "lyricsTextBox");
 				box.Text = "Some Song lyrics\nMorning light upon the hill\nEvery window standing still\nWalk with me along the shore";
 				TestSupport.Call(form, "LoadTimeStamps");
