@@ -220,7 +220,7 @@ namespace HyperLyrics
 
                 this.Cursor = System.Windows.Forms.Cursors.Default;
                 m_EnteredLoadPage.Set();
-                AddToDebugOutput(mDbg.textBox1.Text += "done<<<<< " + Environment.NewLine);
+                AddToDebugOutput("done<<<<< " + Environment.NewLine);
             }
             return webpageText;
         }
@@ -447,7 +447,7 @@ namespace HyperLyrics
                     }
                     else
                     {
-                        tagEnd = z2.IndexOf(">", pos_start + 1);
+                        tagEnd = z2.IndexOf(">", tagStart + 1);
                         if (tagEnd < 0)
                             tagEnd = z2.Length;
                     }
@@ -504,6 +504,7 @@ namespace HyperLyrics
             if (filterIndex < 0) filterIndex = 0;
             SimpleFilterEntry currentFilter = (SimpleFilterEntry)lyricsSimpleFilterList[filterIndex];
             WriteToTextBox(FilterWebpage(currentLyricsSourceHtml, currentFilter));
+            myLyrics.ParseFromText(lyricsTextBox.Text);
             if (filterIndex > 0)
             {
                 // consider as clean lyrics source, save text file and load timestamps
@@ -794,7 +795,7 @@ namespace HyperLyrics
 
         private void SwitchToEditView()
         {
-            splitContainer2.Panel1Collapsed = false;
+            splitContainer2.Panel1Collapsed = true;
         }
 
         private void TitleHasChanged()
@@ -829,6 +830,7 @@ namespace HyperLyrics
                           string myContent;
                           myContent = File.ReadAllText(myLyricsOpenFilename);
                           WriteToTextBox(myContent);
+                          myLyrics.ParseFromText(myContent);
                           isCleanLyrics = true;
                           // Plain text without timestamps tries to gain them from a .kas source.
                           // Text that already has timestamps is copied to .lrc; that file was

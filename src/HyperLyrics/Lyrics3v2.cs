@@ -329,8 +329,9 @@ namespace HyperLyrics
                 for (int i = 0; i < lyricsLines.Length; i++)
                 {
                     curNodeIndex = nodeIndexByLyricLine[i];
-                    // Line 0 never closes a block, so text before the first timed line joins the
-                    // first block, which takes time 0.
+                    // Line 0 never closes a block but opens the first one, taking its node's time
+                    // if it has one; text before a first timed line further down takes time 0.
+                    if (i == 0) lastFoundNodeIndex = curNodeIndex;
                     if ((i > 0) && (curNodeIndex >= 0))
                     {
                         double timeStamp;

@@ -12,6 +12,8 @@ namespace HyperLyrics
 		private Lyrics3v2 myLyricsData;
 		// Index in lyricsData.Data of the entry shown as current; -1 before the first entry's time.
 		private int currentIndex = -1;
+		// The entry shown as current: a reparse puts new entries at the same index.
+		private timedLyricsString currentEntry;
 
 		public LyricsViewControl()
 		{
@@ -32,7 +34,7 @@ namespace HyperLyrics
 
 		/// <summary>
 		/// Makes current the entry with the latest time at or before the given seconds; the entries
-		/// are sorted by time. Repaints only when that entry changes.
+		/// are sorted by time. Repaints only when the entry shown changes.
 		/// </summary>
 		public void SetTime(double seconds)
 		{
@@ -41,8 +43,10 @@ namespace HyperLyrics
 				for (int i = 0; i < myLyricsData.Data.Count && myLyricsData.Data[i].time <= seconds; i++)
 					index = i;
 
-			if (index == currentIndex) return;
+			timedLyricsString entry = index < 0 ? null : myLyricsData.Data[index];
+			if (index == currentIndex && entry == currentEntry) return;
 			currentIndex = index;
+			currentEntry = entry;
 			Invalidate();
 		}
 

@@ -31,6 +31,8 @@ namespace HyperLyrics.Tests
 		{
 			Assert.Equal("a" + Environment.NewLine + "bc", Filter("a<br/>b<i>c</i>", null, null));
 			Assert.Equal("one" + Environment.NewLine + "two", Filter("one<BR>two<p", null, null));
+			// A '>' in the text is kept once: each tag ends at the first '>' after its '<'.
+			Assert.Equal("Verses > K > Kite Flyers" + Environment.NewLine + "a > b", Filter("Verses > K > Kite Flyers<br>a > b<i>", null, null));
 		}
 
 		[Fact]

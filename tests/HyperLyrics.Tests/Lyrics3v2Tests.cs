@@ -79,6 +79,8 @@ namespace HyperLyrics.Tests
 			// "Xy" matches no line, so "Al" anchors; without any match the lyrics are left empty.
 			Assert.Equal("0=Intro/|2=Alpha/|3=Beta/", Timed(lines, Kas(1.0, "Xy", 2.0, "Al", 3.0, "Be")));
 			Assert.Equal("", Timed(lines, Kas(1.0, "Xy")));
+			// A timed first line keeps its own time.
+			Assert.Equal("2=Paper sky/|5=Strings/", Timed(new[] { "Paper sky", "Strings" }, Kas(2.0, "Pa", 5.0, "St")));
 		}
 
 		[Fact]

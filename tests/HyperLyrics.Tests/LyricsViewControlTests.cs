@@ -19,6 +19,10 @@ namespace HyperLyrics.Tests
 				view.SetTime(times[i]);
 				Assert.Equal(expected[i], TestSupport.Get<int>(view, "currentIndex"));
 			}
+			// A reparse puts new entries at the same index: the view takes the new one.
+			lyrics.ParseFromText("[0:10.0] First\n[0:20.0] Second\n[0:30.0] Third, edited\n");
+			view.SetTime(99);
+			Assert.Same(lyrics.Data[2], TestSupport.Get<timedLyricsString>(view, "currentEntry"));
 		}
 	}
 }

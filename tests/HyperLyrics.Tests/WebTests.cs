@@ -50,6 +50,51 @@ namespace HyperLyrics.Tests
 		}
 
 		[Fact]
+		public void StoredTxtThenWebLyricsWithTimeCodes_EachSongsOwnLinesInLrcAndView()
+		{
+			using (Form1 form = TestSupport.FormWithTitle("Another Band - Third Song"))
+			{
+				string folder = TestSupport.LyricsFolder;
+				SplitContainer panels = TestSupport.Get<SplitContainer>(form, "splitContainer2");
+				LyricsViewControl view = TestSupport.Get<LyricsViewControl>(form, "lyricsViewControl1");
+				File.WriteAllText(Path.Combine(folder, "Another Band - Third Song.txt"), "Paper boats on silver streams\n");
+				TestSupport.Call(form, "TitleHasChanged");
+				Assert.Equal("Paper boats on silver streams\n", view.lyricsData.Data[0].text);
+				Assert.True(panels.Panel1Collapsed);
+
+				AddFilter(form, "songbook.example", "<!-- lyrics start -->", "<!-- lyrics end -->");
+				TestSupport.Set(form, "lyricsCurrentTitel", "Another Band - Lost Song");
+				TestSupport.Get<TextBox>(form, "LyricsTitleText").Text = "Another Band - Lost Song";
+				TestSupport.Call(form, "TitleHasChanged");
+
+				string lrc = File.ReadAllText(Path.Combine(folder, "Another Band - Lost Song.lrc")).Replace("\r", "");
+				Assert.StartsWith("[0:04.0] Lost along the winding road\n[0:08.5] Carrying a heavy load\n", lrc);
+				Assert.StartsWith("Lost along the winding road", view.lyricsData.Data[0].text);
+				Assert.False(panels.Panel1Collapsed);
+			}
+		}
+
+		[Fact]
+		public void DebugOutput_AddsEachPageLoadsLinesOnceAndNothingWhileOff()
+		{
+			const string page = "http://songbook.example/songs/some-artist_some-song.htm";
+			using (Form1 form = TestSupport.FormWithTitle(""))
+			{
+				TextBox debug = TestSupport.Get<DebugText>(form, "mDbg").textBox1;
+				TestSupport.Call(form, "LoadPage", page);
+				Assert.Equal("", debug.Text);
+
+				TestSupport.Get<ToolStripMenuItem>(form, "debugOutputToolStripMenuItem").PerformClick();
+				TestSupport.Call(form, "LoadPage", page);
+				string once = debug.Text;
+				Assert.StartsWith("Entering LoadPage", once);
+				Assert.EndsWith("done<<<<< " + Environment.NewLine, once);
+				TestSupport.Call(form, "LoadPage", page);
+				Assert.Equal(once + once, debug.Text);
+			}
+		}
+
+		[Fact]
 		public void WebSearch_AsksTheNextTenOnEachFurtherSearch()
 		{
 			using (Form1 form = TestSupport.FormWithTitle(""))
