@@ -795,7 +795,7 @@ namespace HyperLyrics
 
         private void SwitchToEditView()
         {
-            splitContainer2.Panel1Collapsed = true;
+            splitContainer2.Panel1Collapsed = false;
         }
 
         private void TitleHasChanged()

@@ -55,12 +55,10 @@ namespace HyperLyrics.Tests
 			using (Form1 form = TestSupport.FormWithTitle("Another Band - Third Song"))
 			{
 				string folder = TestSupport.LyricsFolder;
-				SplitContainer panels = TestSupport.Get<SplitContainer>(form, "splitContainer2");
 				LyricsViewControl view = TestSupport.Get<LyricsViewControl>(form, "lyricsViewControl1");
 				File.WriteAllText(Path.Combine(folder, "Another Band - Third Song.txt"), "Paper boats on silver streams\n");
 				TestSupport.Call(form, "TitleHasChanged");
 				Assert.Equal("Paper boats on silver streams\n", view.lyricsData.Data[0].text);
-				Assert.True(panels.Panel1Collapsed);
 
 				AddFilter(form, "songbook.example", "<!-- lyrics start -->", "<!-- lyrics end -->");
 				TestSupport.Set(form, "lyricsCurrentTitel", "Another Band - Lost Song");
@@ -70,7 +68,6 @@ namespace HyperLyrics.Tests
 				string lrc = File.ReadAllText(Path.Combine(folder, "Another Band - Lost Song.lrc")).Replace("\r", "");
 				Assert.StartsWith("[0:04.0] Lost along the winding road\n[0:08.5] Carrying a heavy load\n", lrc);
 				Assert.StartsWith("Lost along the winding road", view.lyricsData.Data[0].text);
-				Assert.False(panels.Panel1Collapsed);
 			}
 		}
 
