@@ -359,6 +359,7 @@ namespace HyperLyrics
 		private void WebSearchForLyrics()
 		{
             WriteToTextBox("");
+            myLyrics.ParseFromText(lyricsTextBox.Text);
             //sets up lyrics searching
             string googleQuery = "http://www.google.com/search?q=" + lyricsSearchPrefix + "+(" + LyricsTitleText.Text +
                 textAdditionalSearchString.Text +")" + "&start=" + searchEngineStartIndex.ToString();

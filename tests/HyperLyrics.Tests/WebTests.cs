@@ -60,6 +60,11 @@ namespace HyperLyrics.Tests
 				TestSupport.Call(form, "TitleHasChanged");
 				Assert.Equal("Paper boats on silver streams\n", view.lyricsData.Data[0].text);
 
+				TestSupport.Set(form, "lyricsCurrentTitel", "Nobody - Unknown Tune");
+				TestSupport.Get<TextBox>(form, "LyricsTitleText").Text = "Nobody - Unknown Tune";
+				TestSupport.Call(form, "TitleHasChanged");
+				Assert.Empty(view.lyricsData.Data);
+
 				AddFilter(form, "songbook.example", "<!-- lyrics start -->", "<!-- lyrics end -->");
 				TestSupport.Set(form, "lyricsCurrentTitel", "Another Band - Lost Song");
 				TestSupport.Get<TextBox>(form, "LyricsTitleText").Text = "Another Band - Lost Song";
