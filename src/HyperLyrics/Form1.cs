@@ -288,6 +288,9 @@ namespace HyperLyrics
 
                 //Process the data until it's over (EoF)
                 string BufferString = null;
+                // The decoder keeps the first bytes of a character split between two reads.
+                Decoder decoder = encoding.GetDecoder();
+                char[] chars = new char[encoding.GetMaxCharCount(buffer.Length)];
                 int bytes;
                 // The limit counts decoded characters, not bytes. The progress value is set before
                 // appending, while the length is still below 100000, so it stays within 0..99
@@ -306,7 +309,7 @@ namespace HyperLyrics
                     if (bytes != 0)
                     {
                         //Convert it into a string using the encoding we spoke of
-                        BufferString = encoding.GetString(buffer, 0, bytes);
+                        BufferString = new string(chars, 0, decoder.GetChars(buffer, 0, bytes, chars, 0));
 
                         //Save the web page data to a string buffer
                         webpageData.Append(BufferString);
@@ -361,8 +364,8 @@ namespace HyperLyrics
             WriteToTextBox("");
             myLyrics.ParseFromText(lyricsTextBox.Text);
             //sets up lyrics searching
-            string googleQuery = "http://www.google.com/search?q=" + lyricsSearchPrefix + "+(" + LyricsTitleText.Text +
-                textAdditionalSearchString.Text +")" + "&start=" + searchEngineStartIndex.ToString();
+            string googleQuery = "http://www.google.com/search?q=" + lyricsSearchPrefix + "+(" + HttpUtility.UrlEncode(LyricsTitleText.Text +
+                textAdditionalSearchString.Text) +")" + "&start=" + searchEngineStartIndex.ToString();
             string WebPage = LoadPage(googleQuery); 
 
 
@@ -479,13 +482,13 @@ namespace HyperLyrics
 
             //setup the next URL
             nextUrlNum++;
-            // When the list runs out, the button is disabled and a fresh search is run. The search
-            // leaves currentLyricsSourceHtml and currentLyricsUri alone, so the page loaded above
-            // is still filtered below.
+            // When the list runs out, the button is disabled and the search adds the next ten
+            // results to it. The search leaves currentLyricsSourceHtml and currentLyricsUri alone,
+            // so the page loaded above is still filtered below.
             if (nextUrlNum >= urlList.Count)
             {
                 GoToNextHit.Enabled = false;
-              searchForLyrics_Click(this, System.EventArgs.Empty);
+              WebSearchForLyrics();
             }
 
             // An empty page, from a failed load or one turned away by the LoadPage gate, leaves
@@ -671,8 +674,8 @@ namespace HyperLyrics
                         titel = titel.Insert(pos1, " ");
                         pos1++;
                     }
-                    if (pos1 == titel.Length)
-                        titel = titel.Remove(pos1 - 1, 1);
+                    if (pos1 + 1 == titel.Length)
+                        titel = titel.Remove(pos1, 1);              // Delete a trailing '-'
                     else if (titel[pos1 + 1].Equals(' ') == false)
                         titel = titel.Insert(pos1 + 1, " ");
                 }
@@ -747,7 +750,7 @@ namespace HyperLyrics
             if (File.Exists(LyricsTimestampedFile))
             {
                 // Timestamped File found
-                string LyricsTimestampData = File.ReadAllText(LyricsTimestampedFile, Encoding.Default);
+                string LyricsTimestampData = File.ReadAllText(LyricsTimestampedFile, Encoding.UTF8);
                 myLyrics.CreateFromTextAndKas(lyricsTextBox.Lines, LyricsTimestampData);
                 WriteToTextBox(myLyrics.ToString());
             }
@@ -944,7 +947,7 @@ namespace HyperLyrics
         {
             const string elkasPrefix = @"elkas://";
             string lyricsKaradokeQuery = @"http://www.evillabs.sk/evillyrics/getkaraoke.php?artist=" +
-                                         artist + @"&song=" + titel;
+                                         HttpUtility.UrlEncode(artist) + @"&song=" + HttpUtility.UrlEncode(titel);
             string pageContent = LoadPage(lyricsKaradokeQuery);
 
             int new_idx, new_end_idx;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.IO;
@@ -39,7 +40,7 @@ namespace HyperLyrics
             string tstamp = tstampWithBrackets.Substring(1, tstampWithBrackets.Length - 2);
             string[] minutes_seconds_hundereths = tstamp.Split(new string[] { ":" }, StringSplitOptions.None);
             int min = Convert.ToInt32(minutes_seconds_hundereths[0]);
-            double sec = (min * 60) + Convert.ToDouble(minutes_seconds_hundereths[1]);
+            double sec = (min * 60) + Convert.ToDouble(minutes_seconds_hundereths[1], CultureInfo.InvariantCulture);
 
             return sec;
         }
@@ -77,18 +78,17 @@ namespace HyperLyrics
                             }
                             else
                             {
-                                nextTextStart = -1;
                                 break;
                             }
                         }
                         while (nextTextStart != -1);
                     }
 
-                    int startSubstring = parsePos;
+                    // The text starts after the timestamps skipped above, up to the next one or the end.
+                    int startSubstring = nextTextStart;
                     int endSubstring;
-                    if (nextTextStart != -1)
+                    if (nextTimestampMatch.Success)
                     {
-                        startSubstring = nextTextStart;
                         endSubstring = nextTimestampMatch.Index;
                     }
                     else
@@ -239,7 +239,8 @@ namespace HyperLyrics
                 // Anchor on the first node, in node order, whose start letters match the first two
                 // letters of any lyric line; if none matches, nothing is built.
                 idx__kas = -1;
-                for (int j = 0; (idx__kas == -1) && (j < nodes.Length); j++)
+                int j;
+                for (j = 0; (idx__kas == -1) && (j < nodes.Length); j++)
                 {
                     for (int i = 0; i < lyricsLines.Length; i++)
                     {
@@ -260,10 +261,10 @@ namespace HyperLyrics
                     return;
 
            
-            // Later nodes are searched up to five lines ahead of the last matched line, then one
-            // line back; when neither hits, the node is tied to the same line as the previous
-            // node.
-            for (int i = 1; i < numTimestampsRead; i++)
+            // The nodes after the anchor (j is one past it) are searched up to five lines ahead of
+            // the last matched line, then one line back; when neither hits, the node is tied to the
+            // same line as the previous node.
+            for (int i = j; i < numTimestampsRead; i++)
             {
                 int offset = 0;
                 bool flag_is_find = false;
@@ -380,7 +381,7 @@ namespace HyperLyrics
                 double seconds = tls.time - (minutes * 60); // remaining seconds
                 // Example: 75.25 s is written as "[1:15.3]"; tenths only, so writing and
                 // re-reading loses precision.
-                result += "[" + minutes + ":" + seconds.ToString("00.0") + "]";
+                result += "[" + minutes + ":" + seconds.ToString("00.0", CultureInfo.InvariantCulture) + "]";
                 // Assumes non-empty text; an empty entry throws here.
                 if (tls.text[0] != ' ')
                     result += " ";

@@ -83,7 +83,7 @@ namespace HyperLyrics
 
 		public override bool Stop()
 		{
-			if (wmpRemoteInstance.Player != null)
+			if (wmpRemoteInstance != null && wmpRemoteInstance.Player != null)
 				wmpRemoteInstance.Player.controls.stop();
 			
 			return true;
@@ -91,7 +91,7 @@ namespace HyperLyrics
 
 		public override bool Play()
 		{
-			if(wmpRemoteInstance.Player != null)
+			if(wmpRemoteInstance != null && wmpRemoteInstance.Player != null)
 				wmpRemoteInstance.Player.controls.play();
 
 			return true;
@@ -166,6 +166,9 @@ namespace HyperLyrics
 
 		public string GetMediaFileName()
 		{
+			// Detached, or no media loaded: no file name.
+			if (wmpRemoteInstance == null || wmpRemoteInstance.Player.controls.currentItem == null)
+				return "";
 			string URL = wmpRemoteInstance.Player.controls.currentItem.sourceURL;
 			return URL;
 		}

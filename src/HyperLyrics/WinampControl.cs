@@ -84,13 +84,16 @@ namespace HyperLyrics
 			address = (IntPtr)User32.SendMessage(winampWindowHandle, WM_USER, currentpos, IPC_GETPLAYLISTTITLE);
 
 			string songName = "";
-			// Reads one byte at a time until a zero byte or MAX_STRING_LEN (200) bytes. Each byte
-			// is decoded on its own with the system code page, so a character spanning several
-			// bytes comes out as several characters.
+			// Reads one byte at a time until a zero byte or MAX_STRING_LEN (200) bytes, then decodes
+			// them together with the system code page, so a character spanning several bytes stays
+			// one character.
 			uint bytesToRead = 1;
 
 			IntPtr written;
 			byte[] buffer = new byte[bytesToRead];
+			byte[] title = new byte[MAX_STRING_LEN];
+			// In winamp, there is no way to deteremine wether input is ASCII or UTF-8
+			System.Text.Encoding enc = System.Text.Encoding.Default;
 			int i = 0;
 			do
 			{
@@ -101,21 +104,18 @@ namespace HyperLyrics
 					string err = x.Message;
 
 					// A failed read gives an empty title.
+					Kernel32.CloseHandle(hProcess);
 					return "";
 				}
 
 				// Stop if 0 byte encountered
 				if (buffer[0] == 0) break;
 
-				// In winamp, there is no way to deteremine wether input is ASCII or UTF-8
-
-				System.Text.Encoding enc = System.Text.Encoding.Default;
-				string cdata = enc.GetString(buffer, 0, 1);
-
-				songName += cdata;
+				title[i] = buffer[0];
 
 				++i;
 			} while (i < MAX_STRING_LEN);	// stop when buffer full
+			songName = enc.GetString(title, 0, i);
 
 
 			// Unlike the other failures here, a failed close throws instead of returning an empty

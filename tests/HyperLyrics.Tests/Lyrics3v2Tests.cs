@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using Xunit;
 
 namespace HyperLyrics.Tests
@@ -41,6 +43,7 @@ namespace HyperLyrics.Tests
 		{
 			Assert.Equal("0=Intro/|5=A/", Entries(Parsed("Intro\n[0:05.0]A\n")));
 			Assert.Equal("1=Chorus/|2=Chorus/|3=Next/", Entries(Parsed("[0:01.0][0:02.0] Chorus\n[0:03.0] Next\n")));
+			Assert.Equal("1=Last|2=Last", Entries(Parsed("[0:01.0][0:02.0] Last")));
 			Assert.Equal("5=A/|70=B/", Entries(Parsed("[1:10]B\n[0:05.0]A\n")));
 		}
 
@@ -51,6 +54,17 @@ namespace HyperLyrics.Tests
 			Assert.Equal("[0:05.0] Intro\n[1:15.5] Chorus\n", lyrics.ToString());
 			Assert.Equal(Entries(lyrics), Entries(Parsed(lyrics.ToString())));
 			Assert.Equal("Just text", Parsed("Just text").ToString());
+			// The time codes read and write the same under a locale with a decimal comma.
+			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				Assert.Equal("[1:15.5] Chorus", Parsed("[1:15.5] Chorus").ToString());
+			}
+			finally
+			{
+				Thread.CurrentThread.CurrentCulture = culture;
+			}
 		}
 
 		[Fact]
@@ -79,6 +93,8 @@ namespace HyperLyrics.Tests
 			// "Xy" matches no line, so "Al" anchors; without any match the lyrics are left empty.
 			Assert.Equal("0=Intro/|2=Alpha/|3=Beta/", Timed(lines, Kas(1.0, "Xy", 2.0, "Al", 3.0, "Be")));
 			Assert.Equal("", Timed(lines, Kas(1.0, "Xy")));
+			// The search after a later anchor starts with the node after it.
+			Assert.Equal("0=Intro/|2=Alpha/|3=Also/", Timed(new[] { "Intro", "Alpha", "Also" }, Kas(1.0, "Xy", 2.0, "Al", 3.0, "Al")));
 			// A timed first line keeps its own time.
 			Assert.Equal("2=Paper sky/|5=Strings/", Timed(new[] { "Paper sky", "Strings" }, Kas(2.0, "Pa", 5.0, "St")));
 		}

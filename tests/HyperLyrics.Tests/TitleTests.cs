@@ -16,6 +16,7 @@ namespace HyperLyrics.Tests
 					{ "Artist-Song [2004", "Artist - Song" },
 					{ "A-B-C", "A - B-C" },
 					{ "-Song", "Song" },
+					{ "Artist-(Live)", "Artist" },
 				};
 				for (int i = 0; i < cases.GetLength(0); i++)
 					Assert.Equal(cases[i, 1], TestSupport.Call(form, "GetCleanedTitel", cases[i, 0]));

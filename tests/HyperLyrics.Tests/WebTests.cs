@@ -1,6 +1,11 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
 
@@ -46,6 +51,11 @@ namespace HyperLyrics.Tests
 				string text = TestSupport.Get<TextBox>(form, "lyricsTextBox").Text;
 				Assert.StartsWith("Morning light upon the hill" + Environment.NewLine + "Every window", text);
 				Assert.DoesNotContain("Home", text);
+
+				// Past the last hit the search asks for the next ten, so the first hit does not come back.
+				for (int i = 0; i < 3; i++)
+					form.GoToNextHit_Click(form, EventArgs.Empty);
+				Assert.Equal((string)hits[2], TestSupport.Get<Uri>(form, "currentLyricsUri").AbsoluteUri);
 			}
 		}
 
@@ -97,7 +107,7 @@ namespace HyperLyrics.Tests
 		}
 
 		[Fact]
-		public void WebSearch_AsksTheNextTenOnEachFurtherSearch()
+		public void WebSearch_SendsTheWholeTermAndAsksTheNextTenOnEachFurtherSearch()
 		{
 			using (Form1 form = TestSupport.FormWithTitle(""))
 			{
@@ -106,6 +116,11 @@ namespace HyperLyrics.Tests
 				TestSupport.Call(form, "WebSearchForLyrics");
 				Assert.Equal(20, TestSupport.Get<int>(form, "searchEngineStartIndex"));
 				Assert.Equal(3, TestSupport.Get<ArrayList>(form, "urlList").Count);
+
+				TestSupport.Call(form, "resetSeachParameters");
+				TestSupport.Get<TextBox>(form, "textAdditionalSearchString").Text = " & rain";
+				TestSupport.Call(form, "WebSearchForLyrics");
+				Assert.Equal(new object[] { "http://songbook.example/songs/some-artist_other-song.htm" }, TestSupport.Get<ArrayList>(form, "urlList").ToArray());
 			}
 		}
 
@@ -123,6 +138,47 @@ namespace HyperLyrics.Tests
 				Assert.True(File.Exists(Path.Combine(folder, "Some Artist - Other Song.kas")));
 				Assert.True(File.Exists(Path.Combine(folder, "Some Artist - Some Song.lrc")));
 				Assert.StartsWith("[0:00.0] Some Song lyrics\n[0:12.0] Morning light upon the hill\n[0:16.4] Every window", box.Text.Replace("\r", ""));
+
+				// An '&' in the title reaches the karaoke server as part of the title.
+				TestSupport.Set(form, "lyricsCurrentTitel", "Another Band - Rain & Shine");
+				box.Text = "Rain on the window\nShine on me";
+				TestSupport.Call(form, "LoadTimeStamps");
+				Assert.Equal("[0:03.0] Rain on the window\n[0:06.0] Shine on me\n", box.Text.Replace("\r", ""));
+			}
+		}
+
+		[Fact]
+		public void LoadPage_JoinsACharacterSplitBetweenTwoReads()
+		{
+			byte[] page = Encoding.UTF8.GetBytes("<body>Café</body>");
+			TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+			server.Start();
+			IWebProxy proxy = WebRequest.DefaultWebProxy;
+			WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", ((IPEndPoint)server.LocalEndpoint).Port);
+			Task.Run(() =>
+			{
+				using (TcpClient client = server.AcceptTcpClient())
+				{
+					NetworkStream stream = client.GetStream();
+					StreamReader request = new StreamReader(stream);
+					while (request.ReadLine().Length > 0) { }
+					byte[] head = Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Type: text/html; charset=utf-8\r\n\r\n");
+					stream.Write(head, 0, head.Length);
+					// The first part ends inside the two bytes of the 'é'.
+					stream.Write(page, 0, 10);
+					Thread.Sleep(300);
+					stream.Write(page, 10, page.Length - 10);
+				}
+			});
+			try
+			{
+				using (Form1 form = TestSupport.FormWithTitle(""))
+					Assert.Equal("<body>Café</body>", TestSupport.Call(form, "LoadPage", "http://lyrics.example/cafe.html"));
+			}
+			finally
+			{
+				WebRequest.DefaultWebProxy = proxy;
+				server.Stop();
 			}
 		}
 
