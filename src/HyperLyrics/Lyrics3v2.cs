@@ -24,12 +24,10 @@ namespace HyperLyrics
         {
             // Matches "[m:s]" or "[m:s.f]"; minutes and seconds accept any count of digits, so
             // "[0:75]" also matches.
-            Regex R = new Regex(@"[\[][0-9][0-9]*[:][0-9][0-9]*([.][0-9]*)?[\]]", RegexOptions.Multiline);           
+            Regex timestampRegex = new Regex(@"[\[][0-9][0-9]*[:][0-9][0-9]*([.][0-9]*)?[\]]", RegexOptions.Multiline);           
 
 
-            Match timestampMatch = R.Match(text, pos);
-
-            return timestampMatch;
+            return timestampRegex.Match(text, pos);
         }
 
 
@@ -38,11 +36,9 @@ namespace HyperLyrics
 
             string tstampWithBrackets = timestampMatch.Value;
             string tstamp = tstampWithBrackets.Substring(1, tstampWithBrackets.Length - 2);
-            string[] minutes_seconds_hundereths = tstamp.Split(new string[] { ":" }, StringSplitOptions.None);
-            int min = Convert.ToInt32(minutes_seconds_hundereths[0]);
-            double sec = (min * 60) + Convert.ToDouble(minutes_seconds_hundereths[1], CultureInfo.InvariantCulture);
-
-            return sec;
+            string[] minutesAndSeconds = tstamp.Split(new string[] { ":" }, StringSplitOptions.None);
+            int min = Convert.ToInt32(minutesAndSeconds[0]);
+            return (min * 60) + Convert.ToDouble(minutesAndSeconds[1], CultureInfo.InvariantCulture);
         }
 
         public int ParseFromText(string text)
@@ -120,7 +116,6 @@ namespace HyperLyrics
 
                     if (firstTimestampMatch.Success)
                     {
-                        double firsttime = ConvertMatchToSeconds(firstTimestampMatch);
                         parsePos = firstTimestampMatch.Index + firstTimestampMatch.Length;
 
 
@@ -193,11 +188,11 @@ namespace HyperLyrics
             int numTimestampsRead = 0;
             KASNode[] nodes = new KASNode[numLinesKAS];
 
-            int count_r = 0;
+            int wrapCount = 0;
             int parse = 0;
-            int idx__kas = 0;
-            double r = 0;
-            double lastR = 0;
+            int matchedLine = 0;
+            double time = 0;
+            double lastTime = 0;
 
             myData.Clear();
 
@@ -206,26 +201,26 @@ namespace HyperLyrics
             // trailing group shorter than 4 is ignored.
             while ((parse + 4) <= kasLines[1].Length)
             {
-                string q0 = kasLines[1].Substring(parse, 2);
-                string timeStamp = kasLines[1].Substring(parse + 2, 2);
-                int someValue1 = q0[0] - 64;
-                int someValue2 = q0[1] - 64;
+                string timeChars = kasLines[1].Substring(parse, 2);
+                string startChars = kasLines[1].Substring(parse + 2, 2);
+                int highValue = timeChars[0] - 64;
+                int lowValue = timeChars[1] - 64;
                 // Each time character stores a 6-bit value offset by 64 ('@' is 0), so the pair
                 // gives a 12-bit count in fifths of a second. Example: "AB" gives (1*64+2)/5 =
                 // 13.2 s.
-                r = ((someValue1 * 64) + someValue2) / 5.0;               
+                time = ((highValue * 64) + lowValue) / 5.0;               
             
                 // The 12-bit count wraps after 4095/5 = 819 s, so a time smaller than the previous
                 // one is treated as another wrap.
-                if (r < lastR)
+                if (time < lastTime)
                 {
-                    count_r++;
+                    wrapCount++;
                 }
-                lastR = r;
+                lastTime = time;
                 // The division is integer, so each wrap adds 832 s, not 832.0 exactly from 4160/5
                 // as a double; here 4160/5 divides evenly and gives the same 832.
-                double r1 = r + count_r * (4096 + 64) / 5;
-                nodes[numTimestampsRead] = new KASNode(r1, timeStamp);
+                double nodeTime = time + wrapCount * (4096 + 64) / 5;
+                nodes[numTimestampsRead] = new KASNode(nodeTime, startChars);
 
                 numTimestampsRead++;
 
@@ -238,17 +233,17 @@ namespace HyperLyrics
 
                 // Anchor on the first node, in node order, whose start letters match the first two
                 // letters of any lyric line; if none matches, nothing is built.
-                idx__kas = -1;
+                matchedLine = -1;
                 int j;
-                for (j = 0; (idx__kas == -1) && (j < nodes.Length); j++)
+                for (j = 0; (matchedLine == -1) && (j < nodes.Length); j++)
                 {
                     for (int i = 0; i < lyricsLines.Length; i++)
                     {
-                        string lyricTimestampReplace = GetFirstTwoLetters(lyricsLines[i]);
+                        string lineStartLetters = GetFirstTwoLetters(lyricsLines[i]);
 
-                        if (lyricTimestampReplace.ToLower().StartsWith(nodes[j].startChars.ToLower()))
+                        if (lineStartLetters.ToLower().StartsWith(nodes[j].startChars.ToLower()))
                         {
-                            idx__kas = i;
+                            matchedLine = i;
                             nodes[j].associatedLineNumber = i;
                             break;
                         }
@@ -257,7 +252,7 @@ namespace HyperLyrics
                     }
                 }
 
-                if (idx__kas == -1)
+                if (matchedLine == -1)
                     return;
 
            
@@ -267,46 +262,46 @@ namespace HyperLyrics
             for (int i = j; i < numTimestampsRead; i++)
             {
                 int offset = 0;
-                bool flag_is_find = false;
+                bool found = false;
 
                 for (offset = 1; offset < 6; offset++)
                 {
-                    int lyricIndex = idx__kas + offset;
+                    int lyricIndex = matchedLine + offset;
 
                     if (lyricIndex < lyricsLines.Length)
                     {
-                        string lyricTimestamp = GetFirstTwoLetters(lyricsLines[lyricIndex]);
+                        string lineStartLetters = GetFirstTwoLetters(lyricsLines[lyricIndex]);
 
-                        if (lyricTimestamp.ToLower().StartsWith(nodes[i].startChars.ToLower()))
+                        if (lineStartLetters.ToLower().StartsWith(nodes[i].startChars.ToLower()))
                         {
-                            idx__kas += offset;
-                            flag_is_find = true;
+                            matchedLine += offset;
+                            found = true;
                             break;
                         }
                     }
 
                 }
-                if (!flag_is_find)
+                if (!found)
                 {
                     for (offset = 1; offset < 2; offset++)
                     {
-                        if ((idx__kas - offset) < 0)
+                        if ((matchedLine - offset) < 0)
                             break;
 
                         // The backward check compares the line with its spaces removed instead of
                         // only its first two letters, so punctuation or digits at the start make
                         // it fail.
-                        string s_clean = lyricsLines[idx__kas - offset].Replace(" ", null);
-                        if (s_clean.ToLower().StartsWith(nodes[i].startChars.ToLower()))
+                        string lineWithoutSpaces = lyricsLines[matchedLine - offset].Replace(" ", null);
+                        if (lineWithoutSpaces.ToLower().StartsWith(nodes[i].startChars.ToLower()))
                         {
-                            idx__kas -= offset;
-                            flag_is_find = true;
+                            matchedLine -= offset;
+                            found = true;
                             break;
                         }
                     }
                 }      
 
-                nodes[i].associatedLineNumber = idx__kas;
+                nodes[i].associatedLineNumber = matchedLine;
             }
 
             // When several nodes land on one line, the last one wins, because later nodes
