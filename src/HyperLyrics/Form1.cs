@@ -329,7 +329,7 @@ namespace HyperLyrics
                 //Close the response and streams
                 WebResponseObject.Close();
 
-                webpageText = (HttpUtility.HtmlDecode(webpageData.ToString()));
+                webpageText = HttpUtility.HtmlDecode(webpageData.ToString());
 
 
                 // Mapping \n to \r and then removing \r drops every line break, so line structure
@@ -337,7 +337,7 @@ namespace HyperLyrics
                 // e.g. "a\r\n\t  b" becomes "a b".
                 webpageText = webpageText.Replace("\n", "\r");
                 webpageText = webpageText.Replace("\r", "");
-                webpageText = webpageText.Replace("  ", " ").ToString();
+                webpageText = webpageText.Replace("  ", " ");
                 webpageText = webpageText.Replace("\t", " ");
                 for (; webpageText.IndexOf("  ") != -1; webpageText = webpageText.Replace("  ", " ")) { ; }
 
@@ -424,49 +424,49 @@ namespace HyperLyrics
             if (pos_end < 0)
                 pos_end =  htmlcode.Length;
 
-            int z1 = pos_end - content_start;
+            int contentLength = pos_end - content_start;
             // A non-positive length can only come from a stop position at or before the content
             // start; the slice then runs to the end of the page.
-            if (z1 <= 0)
-                z1 = htmlcode.Length - content_start;
-            string z2 = htmlcode.Substring(content_start, z1);
+            if (contentLength <= 0)
+                contentLength = htmlcode.Length - content_start;
+            string content = htmlcode.Substring(content_start, contentLength);
 
-            StringBuilder z3 = new StringBuilder();
+            StringBuilder cleanText = new StringBuilder();
 
             // Text between tags is kept, tags whose name begins with "br" become a line break, and
             // all other tags are dropped. An unclosed '<' drops the rest. Example:
             // "a<br/>b<i>c</i>" gives "a", newline, "bc".
             pos_start = 0;
-            if (z2.Length > 0)
+            if (content.Length > 0)
             {
-                while (pos_start < z2.Length)
+                while (pos_start < content.Length)
                 {
                     //find clean tag
-                    int tagStart = z2.IndexOf("<", pos_start);
+                    int tagStart = content.IndexOf("<", pos_start);
                     int tagEnd;
                     if (tagStart < 0)
                     {
-                        tagStart = z2.Length;
+                        tagStart = content.Length;
                         tagEnd = tagStart;
                     }
                     else
                     {
-                        tagEnd = z2.IndexOf(">", tagStart + 1);
+                        tagEnd = content.IndexOf(">", tagStart + 1);
                         if (tagEnd < 0)
-                            tagEnd = z2.Length;
+                            tagEnd = content.Length;
                     }
                     string tagString = "";
                     int tagStrLen = tagEnd - tagStart - 1;
-                    if (tagStrLen > 0) tagString = z2.Substring(tagStart + 1, tagStrLen);
-                    z3.Append(z2.Substring(pos_start, tagStart - pos_start));  //append data before HTML tag
+                    if (tagStrLen > 0) tagString = content.Substring(tagStart + 1, tagStrLen);
+                    cleanText.Append(content.Substring(pos_start, tagStart - pos_start));  //append data before HTML tag
 
                     if (tagString.ToLower().StartsWith("br"))                  // append new line for </br>
-                        z3.Append(Environment.NewLine);
+                        cleanText.Append(Environment.NewLine);
 
                     pos_start = tagEnd + 1;
                 }
             }
-            return z3.ToString().Trim();	//get rid of spaces at the start & end
+            return cleanText.ToString().Trim();	//get rid of spaces at the start & end
         }   //func FilterWebpage
 
 		public void GoToNextHit_Click(object sender, System.EventArgs e)
@@ -521,11 +521,7 @@ namespace HyperLyrics
 
         private int FindFilterByDNS(string DnsName)
         {
-            IComparer myComparer = new mySimpleFilterEntryDNSComparer();
-
-            int index = lyricsSimpleFilterList.BinarySearch(DnsName, myComparer);
-
-            return index;
+            return lyricsSimpleFilterList.BinarySearch(DnsName, new mySimpleFilterEntryDNSComparer());
         }
 
         private void Form1_Load(object sender, System.EventArgs e)
@@ -667,9 +663,9 @@ namespace HyperLyrics
                     titel = titel.Remove(0, 1);              // Delete '-'
                 else
                 {
-                    char pos2;
-                    pos2 = titel[pos1 - 1];
-                    if (pos2.Equals(' ') == false)
+                    char charBeforeDash;
+                    charBeforeDash = titel[pos1 - 1];
+                    if (charBeforeDash.Equals(' ') == false)
                     {
                         titel = titel.Insert(pos1, " ");
                         pos1++;
@@ -946,9 +942,9 @@ namespace HyperLyrics
         private string GetKASFilesFromWeb(string artist, string titel)
         {
             const string elkasPrefix = @"elkas://";
-            string lyricsKaradokeQuery = @"http://www.evillabs.sk/evillyrics/getkaraoke.php?artist=" +
+            string lyricsKaraokeQuery = @"http://www.evillabs.sk/evillyrics/getkaraoke.php?artist=" +
                                          HttpUtility.UrlEncode(artist) + @"&song=" + HttpUtility.UrlEncode(titel);
-            string pageContent = LoadPage(lyricsKaradokeQuery);
+            string pageContent = LoadPage(lyricsKaraokeQuery);
 
             int new_idx, new_end_idx;
             // The "no karaoke file" phrase counts only when it appears before </HEAD>. A page
@@ -1060,13 +1056,11 @@ namespace HyperLyrics
         private string elkasToKas(string elkasData)
         {
             //parse karaoke data which is in form <title>;<artist>;<timestamped_lyrics>;<style>
-            string pattStr = elkasData;
-            string[] dat = pattStr.Split(';');
+            string[] dat = elkasData.Split(';');
             // The data must split into exactly four fields; a ';' inside any field gives "". The
             // second field is dropped, e.g. "T;A;L;S" gives "T;L;S".
             if (dat.Length != 4) return "";
-            string resultStr = dat[0] + ";" + dat[2] + ";" + dat[3];
-            return (resultStr);
+            return dat[0] + ";" + dat[2] + ";" + dat[3];
         }
 
         private void configToolStripMenuItem_Click(object sender, EventArgs e)
