@@ -16,9 +16,9 @@ namespace HyperLyrics {
 
 		public override bool Stop()
 		{
-			IntPtr movieWindowHandle = User32.FindWindow(WmpWindowName, null);
+			IntPtr wmpWindowHandle = User32.FindWindow(WmpWindowName, null);
 
-			if (movieWindowHandle == IntPtr.Zero)
+			if (wmpWindowHandle == IntPtr.Zero)
 				return false;
 
 			return true;
@@ -26,9 +26,9 @@ namespace HyperLyrics {
 
 		public override bool Play()
 		{
-			IntPtr movieWindowHandle = User32.FindWindow(WmpWindowName, null);
+			IntPtr wmpWindowHandle = User32.FindWindow(WmpWindowName, null);
 
-			if (movieWindowHandle == IntPtr.Zero)
+			if (wmpWindowHandle == IntPtr.Zero)
 				return false;
 
 			return true;
@@ -53,8 +53,7 @@ namespace HyperLyrics {
 			if (dashPostion == -1)
 				return ""; // seperators was not found
 
-			string result = windowTitle.Substring(0, dashPostion);
-			return result;
+			return windowTitle.Substring(0, dashPostion);
 		}
 
 		public override bool IsPlayerRunning()

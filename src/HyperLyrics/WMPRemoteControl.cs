@@ -169,8 +169,7 @@ namespace HyperLyrics
 			// Detached, or no media loaded: no file name.
 			if (wmpRemoteInstance == null || wmpRemoteInstance.Player.controls.currentItem == null)
 				return "";
-			string URL = wmpRemoteInstance.Player.controls.currentItem.sourceURL;
-			return URL;
+			return wmpRemoteInstance.Player.controls.currentItem.sourceURL;
 		}
 
 

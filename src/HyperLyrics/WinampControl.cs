@@ -45,21 +45,21 @@ namespace HyperLyrics
 
 		public override bool Play()
 		{
-			IntPtr movieWindowHandle = User32.FindWindow(winampWindowName, null);
-			if (movieWindowHandle == IntPtr.Zero)
+			IntPtr winampHandle = User32.FindWindow(winampWindowName, null);
+			if (winampHandle == IntPtr.Zero)
 				return false;
 
-			User32.SendMessage(movieWindowHandle, WM_COMMAND, WA_PLAY, 0);
+			User32.SendMessage(winampHandle, WM_COMMAND, WA_PLAY, 0);
 			return true;
 		}
 
 		public bool Pause()
 		{
-			IntPtr movieWindowHandle = User32.FindWindow(winampWindowName, null);
-			if (movieWindowHandle == IntPtr.Zero)
+			IntPtr winampHandle = User32.FindWindow(winampWindowName, null);
+			if (winampHandle == IntPtr.Zero)
 				return false;
 
-			User32.SendMessage(movieWindowHandle, WM_COMMAND, WA_PAUSE, 0);
+			User32.SendMessage(winampHandle, WM_COMMAND, WA_PAUSE, 0);
 			return true;
 		}
 
@@ -168,7 +168,7 @@ namespace HyperLyrics
 			IntPtr winampHandle = User32.FindWindow(winampWindowName, null);
 			int position = User32.SendMessage(winampHandle, WM_USER, 0, IPC_GETOUTPUTTIME);
 			// Milliseconds to seconds, e.g. 83500 becomes 83.5.
-			return (double)position / 1000.0;
+			return position / 1000.0;
 		}
 
 		public double GetSongLength()
@@ -176,8 +176,7 @@ namespace HyperLyrics
 			IntPtr winampHandle = User32.FindWindow(winampWindowName, null);
 			// wParam 1 asks for the song length; unlike GetPlayTime the value is returned
 			// unscaled.
-			int position = User32.SendMessage(winampHandle, WM_USER, 1, IPC_GETOUTPUTTIME);
-			return (double)position;
+			return User32.SendMessage(winampHandle, WM_USER, 1, IPC_GETOUTPUTTIME);
 		}
 
 
