@@ -54,7 +54,7 @@ namespace WMPRemote
 		{
 			// Only this one interface is served; any other request is refused with a COMException,
 			// which the player receives as a failure result.
-			if (riid == new Guid("cbb92747-741f-44fe-ab5b-f1a48f3b2a59"))
+			if (riid == typeof(IWMPRemoteMediaServices).GUID)
 			{
 				// For simplicity, create a new instance of the RemoteHostInfo object on each call
 				IWMPRemoteMediaServices remoteInfo = new RemoteHostInfo();
@@ -63,7 +63,7 @@ namespace WMPRemote
 				return Marshal.GetComInterfaceForObject(remoteInfo, typeof(IWMPRemoteMediaServices));
 			}
 			else
-				throw new COMException("No Interface", unchecked((int)0x80004002));
+				throw new COMException("No Interface", (int)HResults.E_NOINTERFACE);
 		}
 
 		#endregion
@@ -76,37 +76,37 @@ namespace WMPRemote
 		void IOleClientSite.SaveObject()
 		{
 			// Not implemented, required for IOleClientSite interface
-			throw new COMException("Not Implemented", unchecked((int)0x80004001));
+			throw new COMException("Not Implemented", (int)HResults.E_NOTIMPL);
 		}
 
 		object IOleClientSite.GetMoniker(uint dwAssign, uint dwWhichMoniker)
 		{
 			// Not implemented, required for IOleClientSite interface
-			throw new COMException("Not Implemented", unchecked((int)0x80004001));
+			throw new COMException("Not Implemented", (int)HResults.E_NOTIMPL);
 		}
 
 		object IOleClientSite.GetContainer()
 		{
 			// Not implemented, required for IOleClientSite interface
-			throw new COMException("Not Implemented", unchecked((int)0x80004001));
+			throw new COMException("Not Implemented", (int)HResults.E_NOTIMPL);
 		}
 
 		void IOleClientSite.ShowObject()
 		{
 			// Not implemented, required for IOleClientSite interface
-			throw new COMException("Not Implemented", unchecked((int)0x80004001));
+			throw new COMException("Not Implemented", (int)HResults.E_NOTIMPL);
 		}
 
 		void IOleClientSite.OnShowWindow(bool fShow)
 		{
 			// Not implemented, required for IOleClientSite interface
-			throw new COMException("Not Implemented", unchecked((int)0x80004001));
+			throw new COMException("Not Implemented", (int)HResults.E_NOTIMPL);
 		}
 
 		void IOleClientSite.RequestNewObjectLayout()
 		{
 			// Not implemented, required for IOleClientSite interface
-			throw new COMException("Not Implemented", unchecked((int)0x80004001));
+			throw new COMException("Not Implemented", (int)HResults.E_NOTIMPL);
 		}
 
 		#endregion
